@@ -81,7 +81,8 @@ namespace UnityEngine
 
 		static bool Hit(Rect rect, string text, GUIStyle style)
 		{
-			return click && Record(rect, text, style).Contains(mouse);
+			Rect r = Record(rect, text, style);
+			return click && r.Contains(mouse);
 		}
 
 		public static void Label(Rect rect, string text) { Record(rect, text, null); }
