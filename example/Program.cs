@@ -66,6 +66,7 @@ public class Host
 			case "load":
 				Application.LoadLevel(rest);
 				Loop.Frame();
+				Loop.Frame();
 				break;
 			case "show": Console.Write(Show()); break;
 			default: Console.WriteLine("unknown command: " + line); break;
