@@ -1,8 +1,8 @@
-// Stand-in for the Unity engine's physics: colliders are world boxes (the box around each shape),
-// Raycast and Linecast skip triggers and any collider that holds the ray's start, rigidbodies move
-// by velocity, fall under gravity, rest on colliders and slow down on them, and OnCollisionEnter/Exit
-// and OnTriggerStay/Exit messages come from overlaps. Joints only hold their settings: a body's
-// child bodies move with it.
+// Stand-in for the Unity engine's physics: a collider is a box (its own box for rays, the world box
+// around it for bodies and overlaps); Raycast and Linecast skip triggers and any collider that holds
+// the ray's start; rigidbodies move by velocity, fall under gravity, rest on colliders and slow down
+// on them; OnCollisionEnter/Exit and OnTriggerStay/Exit messages come from overlaps. Joints only hold
+// their settings: a body's child bodies move with it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +28,16 @@ namespace UnityEngine
 						return t.GetComponent<Rigidbody>();
 				return null;
 			}
+		}
+
+		// where a ray from origin along the unit direction dir enters the shape's own box; false
+		// when it misses or starts inside
+		internal bool Ray(Vector3 origin, Vector3 dir, out float t)
+		{
+			Vector3 o = transform.InverseTransformPoint(origin), d = transform.InverseTransformPoint(origin + dir) - o;
+			Vector3 min = Center() - Size() / 2, max = Center() + Size() / 2;
+			t = 0;
+			return !Physics.Inside(o, min, max) && Physics.Enter(o, d, min, max, out t);
 		}
 
 		// the world box around the shape
@@ -149,10 +159,8 @@ namespace UnityEngine
 			{
 				if (c.isTrigger)
 					continue;
-				Vector3 min, max;
-				c.Box(out min, out max);
 				float t;
-				if (Inside(origin, min, max) || !Enter(origin, d, min, max, out t) || t > best)
+				if (!c.Ray(origin, d, out t) || t > best)
 					continue;
 				best = t;
 				hit.collider = c;
@@ -167,12 +175,12 @@ namespace UnityEngine
 			return Raycast(start, end - start, out hit, (end - start).magnitude);
 		}
 
-		static bool Inside(Vector3 p, Vector3 min, Vector3 max)
+		internal static bool Inside(Vector3 p, Vector3 min, Vector3 max)
 		{
 			return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
 		}
 
-		static bool Enter(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)
+		internal static bool Enter(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t)
 		{
 			float near = 0, far = float.MaxValue;
 			t = 0;
