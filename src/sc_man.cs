@@ -718,7 +718,8 @@ public class sc_man : MonoBehaviour
         {
             view.RPC("AddWeaponPUN", PhotonTargets.All, _index);
         }
-        AddWeaponPUN(_index);
+        else
+            AddWeaponPUN(_index);
     }
     [PunRPC]
     public void AddWeaponPUN(int _index)
