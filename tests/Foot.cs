@@ -59,7 +59,7 @@ public class FootTests
 		host.Frames(0.1f);
 		Assert.Equal(0, GameObject.Find("Camera").GetComponent<sc_camera>().index);
 		host.Command("hold Mouse0");
-		host.Frames(0.5f);
+		host.Frames(0.2f);
 		Assert.True(player.current_weapon.bullets < 30);
 		Assert.True(bot.armor < 100 && bot.health == 100, "armor " + bot.armor + " health " + bot.health);
 		host.Frames(4);
