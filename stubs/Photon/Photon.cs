@@ -30,7 +30,6 @@ public class PhotonStream
 	internal List<object> data = new List<object>();
 	int read;
 	public bool isWriting { get; private set; }
-	public bool isReading { get { return !isWriting; } }
 	public PhotonStream(bool writing) { isWriting = writing; }
 	public void SendNext(object value) { data.Add(value); }
 	public object ReceiveNext() { return data[read++]; }

@@ -80,7 +80,6 @@ namespace UnityEngine
 		public bool enabled = true;
 	}
 
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
 	public class TextMesh : Component

@@ -260,7 +260,7 @@ namespace UnityEngine
 
 		static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
 		{
-			GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer, active_self = source.active_self };
+			GameObject go = new GameObject(source.name) { tag = source.tag, active_self = source.active_self };
 			map[source] = go;
 			map[source.transform] = go.transform;
 			go.transform.parent = parent;

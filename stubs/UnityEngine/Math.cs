@@ -157,7 +157,6 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
-		public static float Sign(float f) { return f < 0 ? -1 : 1; }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
@@ -173,8 +172,6 @@ namespace UnityEngine
 		public static Color black { get { return new Color(0, 0, 0); } }
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
-		public static Color green { get { return new Color(0, 1, 0); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
 		public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
@@ -183,7 +180,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode(); }
 		public override string ToString()
 		{
-			foreach (var n in new[] { "red", "blue", "green", "yellow", "black", "gray" })
+			foreach (var n in new[] { "red", "blue", "yellow", "black" })
 				if ((Color)typeof(Color).GetProperty(n).GetValue(null) == this)
 					return n;
 			return "rgba(" + r.ToString("0.00") + ", " + g.ToString("0.00") + ", " + b.ToString("0.00") + ", " + a.ToString("0.00") + ")";

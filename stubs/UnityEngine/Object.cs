@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform and the serialization attributes, as the scripts call them (Unity 4 names).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -47,7 +46,6 @@ namespace UnityEngine
 		internal bool active_self = true;
 		internal bool asset;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") { }
@@ -60,7 +58,6 @@ namespace UnityEngine
 			Loop.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active_self; } }
 		public bool activeInHierarchy { get { return active_self && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
@@ -97,7 +94,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => c).ToArray(); }
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return transform.Hierarchy().Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c);
@@ -146,7 +142,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 local_position;
 		Quaternion local_rotation = Quaternion.identity;
@@ -178,9 +174,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return parent ? parent.root : this; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int i) { return children[i]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 		internal IEnumerable<Transform> Hierarchy() { return new[] { this }.Concat(children.ToList().SelectMany(c => c.Hierarchy())); }
 
 		public Vector3 position
@@ -197,7 +190,6 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform FindChild(string n) { return children.FirstOrDefault(c => c.name == n); }
-		public Transform Find(string n) { return FindChild(n); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
