@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
@@ -116,21 +115,8 @@ public static class PhotonNetwork
 
 	internal static void Run(PhotonView view, string method, object[] parameters, bool rpc)
 	{
-		foreach (UnityEngine.MonoBehaviour b in view.gameObject.components.OfType<UnityEngine.MonoBehaviour>().ToList())
-		{
-			MethodInfo m = Loop.Method(b.GetType(), method, parameters.Length);
-			if (m == null || m.GetParameters().Length != parameters.Length || rpc && !m.IsDefined(typeof(PunRPC), false))
-				continue;
-			try
-			{
-				m.Invoke(b, parameters);
-			}
-			catch (TargetInvocationException e)
-			{
-				Loop.errors++;
-				Console.WriteLine("Exception in " + b.GetType().Name + "." + method + ": " + e.InnerException);
-			}
-		}
+		Loop.Call(view.gameObject.components.OfType<UnityEngine.MonoBehaviour>(), method,
+			m => m.GetParameters().Length == parameters.Length && (!rpc || m.IsDefined(typeof(PunRPC), false)), parameters);
 	}
 
 	static void Serialize()

@@ -147,12 +147,18 @@ namespace UnityEngine
 		// calls a script method by name on each target that has it, as SendMessage and the loop do
 		internal static void Call(IEnumerable<Component> targets, string method, params object[] args)
 		{
+			Call(targets, method, m => true, args);
+		}
+
+		// only the methods that accept takes
+		internal static void Call(IEnumerable<Component> targets, string method, Func<MethodInfo, bool> accept, object[] args)
+		{
 			foreach (Component c in targets.ToList())
 			{
 				if (!c)
 					continue;
 				MethodInfo m = Method(c.GetType(), method, args.Length);
-				if (m == null)
+				if (m == null || !accept(m))
 					continue;
 				try
 				{
