@@ -1,15 +1,20 @@
 // The start: does Unity's part for the scripts. It loads "Menu", then reads commands on standard
 // input, one a line, runs frames at a fixed step and prints Debug.Log, LoadLevel, Quit and `show`.
+// `mobile` as an argument starts it as a touch build.
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text;
 using UnityEngine;
 
 public static class Program
 {
-	public static void Main()
+	public static void Main(string[] args)
 	{
+		Scenes.mobile = args.Contains("mobile");
+		// where Unity keeps a player's PlayerPrefs on Linux
+		PlayerPrefs.file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "shooter", "prefs");
 		Host host = new Host();
 		string line;
 		while (!Application.quit && (line = Console.ReadLine()) != null)
@@ -54,6 +59,18 @@ public class Host
 				Loop.Frame();
 				break;
 			case "click": Click(rest); break;
+			case "press":
+				string[] p = rest.Split(' ');
+				float x, y;
+				if (p.Length > 2 && float.TryParse(p[p.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+					Press(string.Join(" ", p.Take(p.Length - 2)), x, y);
+				else
+					Press(rest, 0, 0);
+				break;
+			case "lift":
+				GUI.down = false;
+				Loop.Frame();
+				break;
 			case "mouse":
 				float[] d = rest.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 				Input.mouse_delta = new Vector2(d[0], d[1]);
@@ -75,17 +92,35 @@ public class Host
 
 	static KeyCode Key(string name) { return (KeyCode)Enum.Parse(typeof(KeyCode), name); }
 
-	// the middle of what was drawn last frame with that text, or by an object of that name
-	public bool Click(string text)
+	// what was drawn last frame with that text, or by an object of that name
+	static GUI.Drawn Find(string command, string text)
 	{
 		GUI.Drawn d = GUI.drawn.FirstOrDefault(x => x.text == text) ?? GUI.drawn.FirstOrDefault(x => x.owner && x.owner.name == text);
 		if (d == null)
-		{
-			Console.WriteLine("click: nothing drawn as '" + text + "'");
+			Console.WriteLine(command + ": nothing drawn as '" + text + "'");
+		return d;
+	}
+
+	// a click on its middle
+	public bool Click(string text)
+	{
+		GUI.Drawn d = Find("click", text);
+		if (d == null)
 			return false;
-		}
 		GUI.mouse = d.rect.center;
 		GUI.click = true;
+		Loop.Frame();
+		return true;
+	}
+
+	// the mouse held down on it at x, y (-1..1 from its middle to its edges) until lift
+	public bool Press(string text, float x, float y)
+	{
+		GUI.Drawn d = Find("press", text);
+		if (d == null)
+			return false;
+		GUI.mouse = new Vector2(d.rect.center.x + x * d.rect.width / 2, d.rect.center.y + y * d.rect.height / 2);
+		GUI.down = true;
 		Loop.Frame();
 		return true;
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 /// The camera rig on the object "Camera": it follows target, the mouse turns its yaw (the look
 /// direction that sc_player reads) and rotate_y (the pitch), and its child "camera_child", which
 /// holds the Camera, sits at the offset of the current view: on foot 0 normal and 1 aim, in a
-/// vehicle the views of offset_vehicle.
+/// vehicle the views of offset_vehicle. mobile marks a touch build, for sc_player.
 /// </summary>
 public class sc_camera : MonoBehaviour {
 	public Transform target;
@@ -28,11 +28,9 @@ public class sc_camera : MonoBehaviour {
 		if(!target) {
 			return;
 		}
-		float yaw = transform.eulerAngles.y;
-		if(!mobile) {
-			yaw += Input.GetAxis("Mouse X") * sensitivity;
-			rotate_y = Mathf.Clamp(Functions.AngleSingle180(rotate_y) - Input.GetAxis("Mouse Y") * sensitivity, limit_y.x, limit_y.y);
-		}
+		// the mouse, or a drag on a touch screen, turns the view
+		float yaw = transform.eulerAngles.y + Input.GetAxis("Mouse X") * sensitivity;
+		rotate_y = Mathf.Clamp(Functions.AngleSingle180(rotate_y) - Input.GetAxis("Mouse Y") * sensitivity, limit_y.x, limit_y.y);
 		transform.position = target.position + new Vector3(0, height, 0);
 		transform.eulerAngles = new Vector3(rotate_y, yaw, 0);
 		Vector3 view = vehicle ? offset_vehicle[index] : offset[index];

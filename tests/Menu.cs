@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -29,6 +31,30 @@ public class MenuTests
 		Assert.Equal(0, PlayerPrefs.GetInt("multiplayer"));
 		Assert.NotNull(GameObject.Find("MPgame"));
 		Assert.Equal(0, Loop.errors);
+	}
+
+	[Fact]
+	public void The_graphics_level_chosen_is_kept_for_the_next_start()
+	{
+		PlayerPrefs.file = Path.Combine(Path.GetTempPath(), "prefs_" + Guid.NewGuid());
+		try
+		{
+			Host host = new Host();
+			host.Click("Graphics");
+			host.Frames(0.1f);
+			host.Click("Fantastic");
+			host.Frames(0.1f);
+			Application.Quit();
+			host = new Host();
+			host.Click("Graphics");
+			host.Frames(0.1f);
+			Assert.Equal(Color.yellow, Drawn("Fantastic").color);
+		}
+		finally
+		{
+			File.Delete(PlayerPrefs.file);
+			PlayerPrefs.file = null;
+		}
 	}
 
 	[Fact]

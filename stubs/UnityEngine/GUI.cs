@@ -45,9 +45,10 @@ namespace UnityEngine
 
 		// what was drawn in the last frame, in order
 		public static List<Drawn> drawn = new List<Drawn>();
-		// set by the host: the mouse in GUI pixels (from the top left), and a click there for one frame
+		// set by the host: the mouse in GUI pixels (from the top left), a click there for one frame, and
+		// whether it is held down there
 		public static Vector2 mouse;
-		public static bool click;
+		public static bool click, down;
 		public static Color color = Color.white;
 		public static int depth;
 		internal static MonoBehaviour drawing;
@@ -79,10 +80,10 @@ namespace UnityEngine
 			return r;
 		}
 
-		static bool Hit(Rect rect, string text, GUIStyle style)
+		static bool Hit(Rect rect, string text, GUIStyle style, bool held = false)
 		{
 			Rect r = Record(rect, text, style);
-			return click && r.Contains(mouse);
+			return (click || held && down) && r.Contains(mouse);
 		}
 
 		public static void Label(Rect rect, string text) { Record(rect, text, null); }
@@ -90,8 +91,8 @@ namespace UnityEngine
 		public static void DrawTexture(Rect rect, Texture image) { if (image) Record(rect, "[" + image.name + "]", null); }
 		public static bool Button(Rect rect, string text) { return Hit(rect, text, null); }
 		public static bool Button(Rect rect, string text, GUIStyle style) { return Hit(rect, text, style); }
-		// true while the mouse is held on it: here, the frame of a click
-		public static bool RepeatButton(Rect rect, string text, GUIStyle style) { return Hit(rect, text, style); }
+		// true while the mouse is held down on it, and in the frame of a click
+		public static bool RepeatButton(Rect rect, string text, GUIStyle style) { return Hit(rect, text, style, true); }
 
 		public static float HorizontalSlider(Rect rect, float value, float left, float right)
 		{

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -186,7 +187,7 @@ namespace UnityEngine
 			return methods[key] = found;
 		}
 
-		// the whole stand-in back to its first state, for a new run of the host
+		// the whole stand-in back to its first state (PlayerPrefs as kept), for a new run of the host
 		public static void Reset()
 		{
 			Clear();
@@ -195,8 +196,9 @@ namespace UnityEngine
 			Time.time = 0;
 			Time.frameCount = 0;
 			errors = 0;
-			PlayerPrefs.prefs.Clear();
+			PlayerPrefs.Read();
 			Input.held.Clear();
+			GUI.down = false;
 			Random.seed = 1;
 		}
 	}
@@ -345,12 +347,29 @@ namespace UnityEngine
 		{
 			Debug.Log("Quit");
 			quit = true;
+			PlayerPrefs.Write();
 		}
 	}
 
+	// kept in memory, and between starts in file when the host sets one
 	public static class PlayerPrefs
 	{
+		public static string file;
 		internal static Dictionary<string, int> prefs = new Dictionary<string, int>();
+		internal static void Read()
+		{
+			prefs.Clear();
+			if (file != null && File.Exists(file))
+				foreach (string[] line in File.ReadAllLines(file).Select(l => l.Split('\t')))
+					prefs[line[0]] = int.Parse(line[1]);
+		}
+		internal static void Write()
+		{
+			if (file == null)
+				return;
+			Directory.CreateDirectory(Path.GetDirectoryName(file));
+			File.WriteAllLines(file, prefs.Select(p => p.Key + "\t" + p.Value));
+		}
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static int GetInt(string key) { return prefs.ContainsKey(key) ? prefs[key] : 0; }
 		public static void SetInt(string key, int value) { prefs[key] = value; }
