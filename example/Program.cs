@@ -14,7 +14,7 @@ public static class Program
 	{
 		Scenes.mobile = args.Contains("mobile");
 		// where Unity keeps a player's PlayerPrefs on Linux
-		PlayerPrefs.file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "shooter", "prefs");
+		PlayerPrefs.file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", "shooter", "prefs");
 		Host host = new Host();
 		string line;
 		while (!Application.quit && (line = Console.ReadLine()) != null)
