@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Angle helpers shared by the scripts.
+/// Angle and layout helpers shared by the scripts.
 /// </summary>
 public static class Functions {
 	// an angle of 0..360 as -180..180, as sc_menu_cam does
@@ -17,5 +17,9 @@ public static class Functions {
 	// each axis of a difference of euler angles
 	public static Vector3 Angle180Abs(Vector3 _rot) {
 		return new Vector3(AngleSingle180Abs(_rot.x), AngleSingle180Abs(_rot.y), AngleSingle180Abs(_rot.z));
+	}
+	// a GUI object's rect: its localPosition and localScale as fractions of the screen
+	public static Rect ScreenRect(Transform transform) {
+		return new Rect(Screen.width * transform.localPosition.x, Screen.height * transform.localPosition.y, Screen.width * transform.localScale.x, Screen.height * transform.localScale.y);
 	}
 }

@@ -8,12 +8,8 @@ public class gui_button : MonoBehaviour {
 	public GUIStyle gui_style;
 	[HideInInspector] public bool down_pressed;
 
-	protected Rect ScreenRect() {
-		return new Rect(Screen.width * transform.localPosition.x, Screen.height * transform.localPosition.y, Screen.width * transform.localScale.x, Screen.height * transform.localScale.y);
-	}
-
 	protected virtual void OnGUI() {
-		down_pressed = GUI.Button(ScreenRect(), text, gui_style);
+		down_pressed = GUI.Button(Functions.ScreenRect(transform), text, gui_style);
 	}
 
 	// a hidden button keeps no click for when it shows again

@@ -10,7 +10,7 @@ public class gui_button2 : gui_button {
 
 	protected override void OnGUI() {
 		GUI.color = normalColor;
-		bool held = GUI.RepeatButton(ScreenRect(), text, gui_style);
+		bool held = GUI.RepeatButton(Functions.ScreenRect(transform), text, gui_style);
 		GUI.color = Color.white;
 		down_pressed = held && !pressed;
 		pressed = held;

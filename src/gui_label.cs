@@ -10,7 +10,7 @@ public class gui_label : MonoBehaviour {
 	public GUIStyle gui_style;
 
 	void OnGUI() {
-		Rect rect = new Rect(Screen.width * transform.localPosition.x, Screen.height * transform.localPosition.y, Screen.width * transform.localScale.x, Screen.height * transform.localScale.y);
+		Rect rect = Functions.ScreenRect(transform);
 		if(texture) {
 			GUI.DrawTexture(rect, texture);
 		}

@@ -13,7 +13,7 @@ public class in_joystick : MonoBehaviour {
 	}
 
 	void OnGUI() {
-		Rect rect = new Rect(Screen.width * transform.localPosition.x, Screen.height * transform.localPosition.y, Screen.width * transform.localScale.x, Screen.height * transform.localScale.y);
+		Rect rect = Functions.ScreenRect(transform);
 		direction = Vector2.zero;
 		if(GUI.RepeatButton(rect, string.Empty, gui_style)) {
 			Vector2 touch = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
