@@ -109,6 +109,9 @@ public class gui_teamlist : MonoBehaviour {
 					}
 					// This resets the tint so later GUI drawing is not coloured by the last row.
 					GUI.color = Color.white;
+					if(num == select_num){
+						GUI.DrawTexture(new Rect (scale_slot.x * x, scale_slot.y * y, scale_slot.x, scale_slot.y), texture_select);
+					}
 				
 					if(press_b){
 						if(transform.audio){

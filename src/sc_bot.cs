@@ -317,7 +317,7 @@ public class sc_bot : MonoBehaviour
 		for (int i = 0; i < script_game.man.Count; i++)
 		{
 			loc = script_game.man[i];
-			script_ = loc.GetComponent<sc_man>();
+			script_ = loc ? loc.GetComponent<sc_man>() : null;
 		
 			if (loc && script_ && script_.health > 0 && script_.team != script_man.team)
 			{

@@ -163,15 +163,19 @@ public class sc_man : MonoBehaviour
         bip = transform.FindChild("Root_jnt").FindChild("Hips_jnt");
         bip_target = bip.FindChild("Body_jnt").FindChild("Spine_jnt").FindChild("Head_jnt");
 
-        if (weapon_0 != 0)
+        // the owner's RPCs arm every copy
+        if (view.isMine || !script_mp_game.net)
         {
-            AddWeapon(weapon_0);
+            if (weapon_0 != 0)
+            {
+                AddWeapon(weapon_0);
+            }
+            if (weapon_1 != 0)
+            {
+                AddWeapon(weapon_1);
+            }
+            SelectWeapon(0);
         }
-        if (weapon_1 != 0)
-        {
-            AddWeapon(weapon_1);
-        }
-        SelectWeapon(0);
 
         script_game.AddPlayer(transform);
 
@@ -1130,22 +1134,26 @@ public class sc_man : MonoBehaviour
             GetComponent<sc_bot>().FindNearPoint();
         }
 
-        health_max = script_spawn.player_param.health;
-        armor_max = script_spawn.player_param.armor;
-        health = health_max;
-        armor = armor_max;
-        weapon_0 = script_spawn.player_param.weapon_0;
-        weapon_1 = script_spawn.player_param.weapon_1;
+        // only the owner has the spawner; his RPCs arm every copy
+        if (view.isMine || !script_mp_game.net)
+        {
+            health_max = script_spawn.player_param.health;
+            armor_max = script_spawn.player_param.armor;
+            health = health_max;
+            armor = armor_max;
+            weapon_0 = script_spawn.player_param.weapon_0;
+            weapon_1 = script_spawn.player_param.weapon_1;
 
-        if (weapon_0 != 0)
-        {
-            AddWeapon(weapon_0);
+            if (weapon_0 != 0)
+            {
+                AddWeapon(weapon_0);
+            }
+            if (weapon_1 != 0)
+            {
+                AddWeapon(weapon_1);
+            }
+            SelectWeapon(0);
         }
-        if (weapon_1 != 0)
-        {
-            AddWeapon(weapon_1);
-        }
-        SelectWeapon(0);
     }
 
     void FindBases()
@@ -1170,8 +1178,11 @@ public class sc_man : MonoBehaviour
                     if (temp == near_base)
                         return;
 
+                    bool attacking = near_base;
                     near_base = temp;
-                    NearBase();
+                    // a running NearBase chain goes on with the new base
+                    if (!attacking)
+                        NearBase();
                     return;
                 }
             }

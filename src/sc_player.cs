@@ -269,7 +269,8 @@ public class sc_player : MonoBehaviour {
 					script_man.FindVehicle();
 				}
 				
-				if(Input.GetKeyUp(KeyCode.K)) {
+				// K hurts the player in development builds only.
+				if(Debug.isDebugBuild && Input.GetKeyUp(KeyCode.K)) {
 					script_man.Damage(60, Vector3.zero);
 				}
 				

@@ -234,7 +234,7 @@ public class sc_ragdoll : MonoBehaviour {
 		spine_joint = Head.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
 		components.Add(spine_joint);
 		spine_joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(0,0,0);
+		spine_joint.axis = new Vector3(0,1,0);
 		spine_joint.swingAxis = new Vector3(0,0,1);
 		// Twist 0 to 0 locks the head's twist; it may only swing 20° on both swing axes.
 		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= 0;spine_joint.lowTwistLimit = limit_joint;

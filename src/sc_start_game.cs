@@ -69,6 +69,10 @@ public class sc_start_game : MonoBehaviour {
 				ActiavteMenu(2);
 			}
 		} else if(menu_index == 2) {
+			// A skin index past the chosen team's textures starts again from 0.
+			if(script_mp_game.player_skin >= skin[script_mp_game.player_team].texture.Length) {
+				script_mp_game.player_skin = 0;
+			}
 			lab_skin.texture = skin[script_mp_game.player_team].texture[script_mp_game.player_skin];
 			// The skin index wraps both ways: with 3 textures, next from 2 goes to 0 and previous
 			// from 0 goes to 2.

@@ -20,6 +20,18 @@ public class LevelTests
 		host.Command("click <");
 		host.Frames(0.1f);
 		Assert.NotNull(Play.Drawn("[skin_blue_2]"));
+		// the red team has two skins: its menu starts from the first
+		host.Command("click Back");
+		host.Frames(0.1f);
+		host.Command("click Red team");
+		host.Frames(0.1f);
+		Assert.NotNull(Play.Drawn("[skin_red_0]"));
+		host.Command("click Back");
+		host.Frames(0.1f);
+		host.Command("click Blue team");
+		host.Frames(0.1f);
+		host.Command("click <");
+		host.Frames(0.1f);
 		host.Command("click >");
 		host.Frames(0.1f);
 		Assert.NotNull(Play.Drawn("[skin_blue_0]"));
@@ -43,6 +55,10 @@ public class LevelTests
 		Assert.Equal(new[] { "Shotgun", "Pistol" }, player.weapon.Select(w => w.name));
 		Assert.Contains(Play.Match().team[0].bases[0].spawn_player, p => Vector3.Distance(p.position, player.transform.position) < 1);
 
+		Debug.isDebugBuild = false;
+		host.Command("tap K");
+		Assert.Equal(100, player.health);
+		Debug.isDebugBuild = true;
 		host.Command("tap K");
 		host.Frames(6);
 		host.Command("tap K");

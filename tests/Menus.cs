@@ -11,7 +11,7 @@ public class MenuInGameTests
 		Host host = Play.Spawned();
 		host.Command("click Team list");
 		host.Frames(0.1f);
-		GUI.Drawn[] rows = GUI.drawn.Where(d => d.owner.name == "teamlist" && d.text != "").ToArray();
+		GUI.Drawn[] rows = GUI.drawn.Where(d => d.owner.name == "teamlist" && d.text != "" && d.text != "[select]").ToArray();
 		Assert.Equal(5, rows.Length);
 		Assert.All(rows, r => Assert.Matches(@"^\S+ \(kills-\d+\) \(death-\d+\)$", r.text));
 		Assert.Equal(new[] { Color.blue, Color.blue, Color.blue, Color.red, Color.red }.Select(c => c.ToString()), rows.Select(r => r.color.ToString()));

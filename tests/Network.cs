@@ -59,11 +59,15 @@ public class NetworkTests
 	[Fact]
 	public void A_remote_copy_takes_pose_and_state_from_the_stream_and_nothing_moves_while_dead()
 	{
-		Host host = Play.Spawned("Multiplayer");
+		Host host = Play.Spawned("Multiplayer", "click M4", "wait 0.1", "click Buy", "wait 0.1");
 		Play.Alone();
 		sc_man player = Play.Player();
+		host.Command("scroll 1");
 		sc_man remote = Remote(player, "man");
 		host.Frames(2);
+		// the copy's Start arms nobody: the owner keeps his weapons and his choice
+		Assert.Equal(new[] { "M4", "Pistol" }, player.weapon.Select(w => w.name));
+		Assert.Equal("Pistol", player.current_weapon.name);
 		Assert.False(remote.GetComponent<PhotonView>().isMine);
 		Assert.True(Vector3.Distance(remote.transform.position, player.transform.position) < 1);
 		Assert.Equal("Player1", remote.player_info.name);
@@ -82,5 +86,11 @@ public class NetworkTests
 		host.Frames(2);
 		Assert.True(Vector3.Distance(remote_vehicle.transform.position, vehicle.transform.position) < 1);
 		Assert.True(remote_vehicle.activate);
+
+		host.Frames(9);
+		host.Command("click Continue");
+		host.Frames(1);
+		Assert.False(player.death);
+		Assert.Equal(0, Loop.errors);
 	}
 }

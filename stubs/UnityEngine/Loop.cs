@@ -200,6 +200,7 @@ namespace UnityEngine
 			Input.held.Clear();
 			GUI.down = false;
 			Random.seed = 1;
+			Debug.isDebugBuild = true;
 		}
 	}
 
@@ -337,6 +338,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
+		// the host runs as the editor does; a release build has it false
+		public static bool isDebugBuild = true;
 	}
 
 	public static class Application
