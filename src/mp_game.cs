@@ -77,6 +77,6 @@ public class mp_game : MonoBehaviour {
 
 	public void OpenShop() {
 		open_shop = true;
-		start_game.ActiavteMenu(3);
+		start_game.ActivateMenu(3);
 	}
 }

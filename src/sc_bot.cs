@@ -284,7 +284,7 @@ public class sc_bot : MonoBehaviour
 	{
 		Invoke ("FindEnemy", 1f);
 		
-		sc_man script_;
+		sc_man script_loc;
 		ClassWeapon _weapon = script_man.current_weapon;
 
 		Transform loc = null;
@@ -317,18 +317,18 @@ public class sc_bot : MonoBehaviour
 		for (int i = 0; i < script_game.man.Count; i++)
 		{
 			loc = script_game.man[i];
-			script_ = loc ? loc.GetComponent<sc_man>() : null;
+			script_loc = loc ? loc.GetComponent<sc_man>() : null;
 		
-			if (loc && script_ && script_.health > 0 && script_.team != script_man.team)
+			if (loc && script_loc && script_loc.health > 0 && script_loc.team != script_man.team)
 			{
 				dist = Vector3.Distance (loc.position, transform.position);
 				
 				if (dist < range)
 				{
 					RaycastHit hitInfo;
-					if (Physics.Linecast(transform.position + new Vector3(0, 1.7f , 0), script_.bip_target.position, out hitInfo))
+					if (Physics.Linecast(transform.position + new Vector3(0, 1.7f , 0), script_loc.bip_target.position, out hitInfo))
 					{
-						if (hitInfo.transform == loc || hitInfo.transform.root == loc || hitInfo.transform.root == script_.vehicle)
+						if (hitInfo.transform == loc || hitInfo.transform.root == loc || hitInfo.transform.root == script_loc.vehicle)
 						{
 							nearLoc = loc;
 							

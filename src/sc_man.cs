@@ -91,13 +91,13 @@ public class sc_man : MonoBehaviour
 
     Transform camera_transform;
     Transform body;
-    Transform pelvus;
+    Transform pelvis;
     Transform spine_1;
     Transform spine_2;
     Transform foot_l;
     Transform foot_r;
-    Transform fofearm_l;
-    Transform fofearm_r;
+    Transform forearm_l;
+    Transform forearm_r;
     Transform hand_l;
     Transform hand_r;
     Transform item_l;
@@ -554,12 +554,12 @@ public class sc_man : MonoBehaviour
 
         // переменные для поиска транспорта
         float dis;
-        float nearest_vehicle = 20.0f;
+        float nearest_dis = 20.0f;
         int nearest_vehicle_num = 0;
         Transform temp;
-        Transform dver_temp = null;
+        Transform nearest_vehicle = null;
         ClassVehiclePlace place;
-        ClassVehiclePlace place_1 = null;
+        ClassVehiclePlace nearest_place = null;
         int place_num = 0;
 
         // ищем ближайший транспорт в радиусе
@@ -567,33 +567,33 @@ public class sc_man : MonoBehaviour
         {
             temp = script_game.vehicle[i];
             dis = Vector3.Distance(transform.position, temp.position);
-            if (temp.gameObject.active && dis < nearest_vehicle)
+            if (temp.gameObject.active && dis < nearest_dis)
             {
-                nearest_vehicle = dis;
-                dver_temp = temp;
+                nearest_dis = dis;
+                nearest_vehicle = temp;
                 nearest_vehicle_num = i;
             }
         }
 
         // если такой транспорт найден выбираем ближайшее место с боку и идим к ней
-        if (dver_temp)
+        if (nearest_vehicle)
         {
-            nearest_vehicle = 50.0f;
-            for (int i = 0; i < dver_temp.GetComponent<sc_vehicle>().place.Length; i++)
+            nearest_dis = 50.0f;
+            for (int i = 0; i < nearest_vehicle.GetComponent<sc_vehicle>().place.Length; i++)
             {
                 // ищем лучшее ближнее место с боку
-                place = dver_temp.GetComponent<sc_vehicle>().place[i];
+                place = nearest_vehicle.GetComponent<sc_vehicle>().place[i];
                 dis = Vector3.Distance(transform.position, place.door_point.position);
-                if (dis < nearest_vehicle && !place.use)
+                if (dis < nearest_dis && !place.use)
                 {
-                    nearest_vehicle = dis;
-                    place_1 = place;
+                    nearest_dis = dis;
+                    nearest_place = place;
                     place_num = i;
                 }
             }
 
             // если ничего не найдено, выходим
-            if (place_1 == null || place_1.use) return;
+            if (nearest_place == null || nearest_place.use) return;
 
             // идим к машине
             doing = EnumDoing.go_to_vehicle;
@@ -784,7 +784,7 @@ public class sc_man : MonoBehaviour
     }
 
 
-    public void WeapontClear()
+    public void WeaponClear()
     {
         for (int i = 0; i < weapon.Count; i++)
         {
@@ -939,17 +939,17 @@ public class sc_man : MonoBehaviour
 
     void FindBones(Transform _unit)
     {
-        pelvus = _unit.FindChild("abdomen");
-        spine_1 = pelvus.FindChild("spine");
+        pelvis = _unit.FindChild("abdomen");
+        spine_1 = pelvis.FindChild("spine");
 
-        foot_l = pelvus.FindChild("thigh.L").FindChild("calf.L");
-        foot_r = pelvus.FindChild("thigh.R").FindChild("calf.R");
+        foot_l = pelvis.FindChild("thigh.L").FindChild("calf.L");
+        foot_r = pelvis.FindChild("thigh.R").FindChild("calf.R");
 
         spine_2 = spine_1.FindChild("thorax");
-        fofearm_l = spine_2.FindChild("shoulder.L").FindChild("upperarm.L").FindChild("forearm.L");
-        fofearm_r = spine_2.FindChild("shoulder.R").FindChild("upperarm.R").FindChild("forearm.R");
-        hand_l = fofearm_l.FindChild("hand.L");
-        hand_r = fofearm_r.FindChild("hand.R");
+        forearm_l = spine_2.FindChild("shoulder.L").FindChild("upperarm.L").FindChild("forearm.L");
+        forearm_r = spine_2.FindChild("shoulder.R").FindChild("upperarm.R").FindChild("forearm.R");
+        hand_l = forearm_l.FindChild("hand.L");
+        hand_r = forearm_r.FindChild("hand.R");
 
         item_l = hand_l.FindChild("item.L");
         item_r = hand_r.FindChild("item.R");
@@ -1104,7 +1104,7 @@ public class sc_man : MonoBehaviour
         health = health_max;
         armor = 0;
         fire = false;
-        WeapontClear();
+        WeaponClear();
         rigidbody.velocity = Vector3.zero;
 
         if (GetComponent<sc_ragdoll>())

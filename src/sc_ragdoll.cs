@@ -59,16 +59,16 @@ public class sc_ragdoll : MonoBehaviour {
 	/// false they are switched off for the bone bodies. The root body is left non-kinematic either
 	/// way because the pelvis joint hangs on it.
 	/// </summary>
-	void ActivCom(bool _index){
+	void ActivCom(bool _enabled){
 
-		if(GetComponent<CapsuleCollider>())GetComponent<CapsuleCollider>().enabled =_index;
-		if(GetComponent<Animator>())GetComponent<Animator>().enabled =_index;
-		if(GetComponent<sc_man>())GetComponent<sc_man>().enabled=_index;
+		if(GetComponent<CapsuleCollider>())GetComponent<CapsuleCollider>().enabled =_enabled;
+		if(GetComponent<Animator>())GetComponent<Animator>().enabled =_enabled;
+		if(GetComponent<sc_man>())GetComponent<sc_man>().enabled=_enabled;
 		
 		Rigidbody rigi = GetComponent<Rigidbody>();
 		if (rigi.isKinematic)rigi.isKinematic=false;
 		
-		if (_index)transform.transform.GetComponent<sc_man>().StandUp();
+		if (_enabled)transform.transform.GetComponent<sc_man>().StandUp();
 		
 	}
 	
@@ -214,112 +214,112 @@ public class sc_ragdoll : MonoBehaviour {
 		bipPelvis_joint.yMotion = ConfigurableJointMotion.Locked;
 		bipPelvis_joint.zMotion = ConfigurableJointMotion.Locked;
 		
-		CharacterJoint spine_joint =  SpineUp.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = BipPelvis.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(0,1,0);
-		spine_joint.swingAxis = new Vector3(0,0,1);
+		CharacterJoint joint =  SpineUp.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = BipPelvis.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(0,1,0);
+		joint.swingAxis = new Vector3(0,0,1);
 		
 		// SoftJointLimit is a struct, so each limit is copied out, changed and assigned back;
 		// changing only the copy would leave the joint as it was.
 		SoftJointLimit limit_joint;
-		limit_joint = new SoftJointLimit();limit_joint=spine_joint.lowTwistLimit;
+		limit_joint = new SoftJointLimit();limit_joint=joint.lowTwistLimit;
 		// Limits are in degrees. Spine twist runs from -20 to 20, a 40° range, and swing1 is 10°.
-		limit_joint.limit= -20;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;
-		limit_joint.limit= 20;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;
-		limit_joint.limit= 10;spine_joint.swing1Limit = limit_joint;
+		limit_joint.limit= -20;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;
+		limit_joint.limit= 20;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;
+		limit_joint.limit= 10;joint.swing1Limit = limit_joint;
 
-		spine_joint = Head.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(0,1,0);
-		spine_joint.swingAxis = new Vector3(0,0,1);
+		joint = Head.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(0,1,0);
+		joint.swingAxis = new Vector3(0,0,1);
 		// Twist 0 to 0 locks the head's twist; it may only swing 20° on both swing axes.
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= 0;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 20;spine_joint.swing1Limit = limit_joint;
-		limit_joint = spine_joint.swing2Limit;limit_joint.limit= 20;spine_joint.swing2Limit = limit_joint;
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= 0;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 20;joint.swing1Limit = limit_joint;
+		limit_joint = joint.swing2Limit;limit_joint.limit= 20;joint.swing2Limit = limit_joint;
 		
-		spine_joint = LeftUpArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(-1,0,0);
-		spine_joint.swingAxis = new Vector3(0,0,1);
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= 0;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 50;spine_joint.swing1Limit = limit_joint;
-		limit_joint = spine_joint.swing2Limit;limit_joint.limit= 50;spine_joint.swing2Limit = limit_joint;
+		joint = LeftUpArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(-1,0,0);
+		joint.swingAxis = new Vector3(0,0,1);
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= 0;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 50;joint.swing1Limit = limit_joint;
+		limit_joint = joint.swing2Limit;limit_joint.limit= 50;joint.swing2Limit = limit_joint;
 
-		spine_joint = RightUpArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(1,0,0);
-		spine_joint.swingAxis = new Vector3(0,0,-1);
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= 0;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 50;spine_joint.swing1Limit = limit_joint;
-		limit_joint = spine_joint.swing2Limit;limit_joint.limit= 50;spine_joint.swing2Limit = limit_joint;
+		joint = RightUpArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = SpineUp.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(1,0,0);
+		joint.swingAxis = new Vector3(0,0,-1);
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= 0;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 50;joint.swing1Limit = limit_joint;
+		limit_joint = joint.swing2Limit;limit_joint.limit= 50;joint.swing2Limit = limit_joint;
 		
-		spine_joint = LeftLowArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = LeftUpArm.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(0,0,1);
-		spine_joint.swingAxis = new Vector3(-1,0,0);
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= 0;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
+		joint = LeftLowArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = LeftUpArm.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(0,0,1);
+		joint.swingAxis = new Vector3(-1,0,0);
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= 0;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
 		// Forearms have twist and swing1 locked; only swing2 allows 20°.
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 0;spine_joint.swing1Limit = limit_joint;
-		limit_joint = spine_joint.swing2Limit;limit_joint.limit= 20;spine_joint.swing2Limit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 0;joint.swing1Limit = limit_joint;
+		limit_joint = joint.swing2Limit;limit_joint.limit= 20;joint.swing2Limit = limit_joint;
 
-		spine_joint = RightLowArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = RightUpArm.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(0,0,-1);
-		spine_joint.swingAxis = new Vector3(1,0,0);
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= 0;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 0;spine_joint.swing1Limit = limit_joint;
-		limit_joint = spine_joint.swing2Limit;limit_joint.limit= 20;spine_joint.swing2Limit = limit_joint;
+		joint = RightLowArm.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = RightUpArm.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(0,0,-1);
+		joint.swingAxis = new Vector3(1,0,0);
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= 0;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 0;joint.swing1Limit = limit_joint;
+		limit_joint = joint.swing2Limit;limit_joint.limit= 20;joint.swing2Limit = limit_joint;
 
-		spine_joint = LeftUpLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = BipPelvis.GetComponent<Rigidbody>();
-		spine_joint.axis = new Vector3(0,-1,0);  
-		spine_joint.swingAxis = new Vector3(0,0,1);
+		joint = LeftUpLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = BipPelvis.GetComponent<Rigidbody>();
+		joint.axis = new Vector3(0,-1,0);  
+		joint.swingAxis = new Vector3(0,0,1);
 		// Hip twist runs from -20 to 70, a 90° range, about the downward axis, with 30° of swing1.
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= -20;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 70;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 30;spine_joint.swing1Limit = limit_joint;
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= -20;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 70;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 30;joint.swing1Limit = limit_joint;
 
-		spine_joint = RightUpLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = BipPelvis.GetComponent<Rigidbody>();
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= -20;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 70;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 30;spine_joint.swing1Limit = limit_joint;
-		spine_joint.axis = new Vector3(0,-1,0); 
-		spine_joint.swingAxis = new Vector3(0,0,-1);
+		joint = RightUpLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = BipPelvis.GetComponent<Rigidbody>();
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= -20;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 70;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 30;joint.swing1Limit = limit_joint;
+		joint.axis = new Vector3(0,-1,0); 
+		joint.swingAxis = new Vector3(0,0,-1);
 		
-		spine_joint = LeftLowLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = LeftUpLeg.GetComponent<Rigidbody>();
+		joint = LeftLowLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = LeftUpLeg.GetComponent<Rigidbody>();
 		// The knee bends one way only, twist -80 to 0, with no swing.
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= -80;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 0;spine_joint.swing1Limit = limit_joint;
-		spine_joint.axis = new Vector3(0,0,-1); 
-		spine_joint.swingAxis = new Vector3(0,-1,0);
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= -80;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 0;joint.swing1Limit = limit_joint;
+		joint.axis = new Vector3(0,0,-1); 
+		joint.swingAxis = new Vector3(0,-1,0);
 
-		spine_joint = RightLowLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
-		components.Add(spine_joint);
-		spine_joint.connectedBody = RightUpLeg.GetComponent<Rigidbody>();
-		limit_joint = spine_joint.lowTwistLimit;limit_joint.limit= -80;spine_joint.lowTwistLimit = limit_joint;
-		limit_joint = spine_joint.highTwistLimit;limit_joint.limit= 0;spine_joint.highTwistLimit = limit_joint;
-		limit_joint = spine_joint.swing1Limit;limit_joint.limit= 0;spine_joint.swing1Limit = limit_joint;
-		spine_joint.axis = new Vector3(0,0,-1); 
-		spine_joint.swingAxis = new Vector3(0,1,0);
+		joint = RightLowLeg.gameObject.AddComponent(typeof(CharacterJoint)) as CharacterJoint;
+		components.Add(joint);
+		joint.connectedBody = RightUpLeg.GetComponent<Rigidbody>();
+		limit_joint = joint.lowTwistLimit;limit_joint.limit= -80;joint.lowTwistLimit = limit_joint;
+		limit_joint = joint.highTwistLimit;limit_joint.limit= 0;joint.highTwistLimit = limit_joint;
+		limit_joint = joint.swing1Limit;limit_joint.limit= 0;joint.swing1Limit = limit_joint;
+		joint.axis = new Vector3(0,0,-1); 
+		joint.swingAxis = new Vector3(0,1,0);
 		
 		
 	}

@@ -49,7 +49,7 @@ public class sc_start_game : MonoBehaviour {
 		script_game = GameObject.Find("Game").GetComponent<sc_game>();
 		input = GameObject.Find("MobileInput").transform;
 		// Opens on team choice; the team counts fill in 0.1 s later.
-		ActiavteMenu(1);
+		ActivateMenu(1);
 		Invoke("CalculateTeam", 0.1f);
 		// A zero weapon_1 is replaced with table index 14 before any purchase.
 		if(script_mp_game.player_weapon_1 == 0) {
@@ -63,10 +63,10 @@ public class sc_start_game : MonoBehaviour {
 			// weapon lists.
 			if(but_ct.down_pressed) {
 				script_mp_game.player_team = 0;
-				ActiavteMenu(2);
+				ActivateMenu(2);
 			} else if(but_t.down_pressed) {
 				script_mp_game.player_team = 1;
-				ActiavteMenu(2);
+				ActivateMenu(2);
 			}
 		} else if(menu_index == 2) {
 			// A skin index past the chosen team's textures starts again from 0.
@@ -88,9 +88,9 @@ public class sc_start_game : MonoBehaviour {
 				}
 			}
 			if(skin_but_continue.down_pressed) {
-				ActiavteMenu(menu_index + 1);
+				ActivateMenu(menu_index + 1);
 			} if(skin_but_back.down_pressed) {
-				ActiavteMenu(menu_index - 1);
+				ActivateMenu(menu_index - 1);
 			}
 		} else if(menu_index == 3) {
 			if(weap_scroll_weapon_0.down_pressed) {
@@ -175,15 +175,15 @@ public class sc_start_game : MonoBehaviour {
 			// Leaves the menus and unpauses before spawning the player.
 			if(weap_but_continue.down_pressed) {
 				weap_but_continue.down_pressed = false;
-				ActiavteMenu(0);
+				ActivateMenu(0);
 				script_mp_game.SpawnPlayerStart();
 			}
 			if(weap_but_back.down_pressed) {
-				ActiavteMenu(menu_index - 1);
+				ActivateMenu(menu_index - 1);
 			}
 		}
 	}
-	public void ActiavteMenu(int _index) {
+	public void ActivateMenu(int _index) {
 		menu_index = _index;
 		for(int i = 0; i < menu.Length; i++) {
 			if(i == _index && menu[i]) {
