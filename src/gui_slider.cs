@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [ExecuteInEditMode]
-public class gui_slider : UnityEngine.MonoBehaviour {
+public class gui_slider : MonoBehaviour {
 
 	//position & scale 
 	[SerializeField]
@@ -71,7 +71,7 @@ public class gui_slider : UnityEngine.MonoBehaviour {
             // This shifts the rect so the transform position becomes its middle.
             center_pos = -(size / 2);
 		} else {
-            center_pos = new Vector2(0, 0);
+            center_pos = Vector2.zero;
 		}
         rect = new Rect(position.x + center_pos.x, position.y + center_pos.y, size.x, size.y);
         font_pos = new Vector2(size.x * font_position.x, size.y * font_position.y);

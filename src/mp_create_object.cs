@@ -14,22 +14,14 @@ public class mp_create_object : MonoBehaviour
 	
 	public Transform CreateObject(Transform _transform, Vector3 _position, Vector3 _rotation)
 	{
-		Transform tr = null;
-		
 		// Photon looks the prefab up by this name, so it must match a prefab in a Resources
 		// folder.
-		tr = PhotonNetwork.Instantiate(_transform.name, _position, Quaternion.Euler(_rotation), 0).transform;
-		
-		return tr;
+		return PhotonNetwork.Instantiate(_transform.name, _position, Quaternion.Euler(_rotation), 0).transform;
 	}
 	
 	public Transform CO(Transform _transform)
 	{
-		Transform tr = null;
-		
 		// Spawns at the world origin with no rotation.
-		tr = PhotonNetwork.Instantiate(_transform.name, Vector3.zero, Quaternion.Euler(Vector3.zero), 0).transform;
-		
-		return tr;
+		return PhotonNetwork.Instantiate(_transform.name, Vector3.zero, Quaternion.identity, 0).transform;
 	}
 }

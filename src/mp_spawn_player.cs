@@ -145,8 +145,8 @@ public class mp_spawn_player : Photon.MonoBehaviour											// спавн иг
 		// нет игроков в спавн зоне, трансформ не пустой, не игрок или не открыт магазин	
 		{
 			// перемещение
-			player_transform.transform.position = transform.position;
-			player_transform.transform.eulerAngles = transform.eulerAngles;
+			player_transform.position = transform.position;
+			player_transform.eulerAngles = transform.eulerAngles;
 			
 			if(player_param.player)															// игрок
 			{		

@@ -79,8 +79,8 @@ public class mp_spawn_vehicle : MonoBehaviour													// спавн тран
 		if(can_create && (vehicle != null))		
 		{
 			// перемещение
-			vehicle.transform.position = transform.position;
-			vehicle.transform.eulerAngles = transform.eulerAngles;
+			vehicle.position = transform.position;
+			vehicle.eulerAngles = transform.eulerAngles;
 			
 			if(PhotonNetwork.connected)															// по сети
 			{

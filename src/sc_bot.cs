@@ -60,7 +60,7 @@ public class sc_bot : MonoBehaviour
 		{
 			Vector3 rotate = Quaternion.LookRotation( script_man_enemy.bip_target.position - transform.position + new Vector3(0, 1.7f, 0) ).eulerAngles;
 				
-			script_man.FireRotateTo((Functions.AngleSingle180(rotate.x)), rotate.y);
+			script_man.FireRotateTo(Functions.AngleSingle180(rotate.x), rotate.y);
 			
 			script_man.target_pos = script_man_enemy.bip_target.position;
 			
@@ -285,14 +285,13 @@ public class sc_bot : MonoBehaviour
 		Invoke ("FindEnemy", 1f);
 		
 		sc_man script_loc;
-		ClassWeapon _weapon = script_man.current_weapon;
 
 		Transform loc = null;
 		Transform nearLoc = null;
 		
 		
 		float dist;
-		float range = _weapon.range;
+		float range = script_man.current_weapon.range;
 		
 		// The current enemy is kept while alive, in weapon range and unobstructed; the early
 		// return skips reselection.

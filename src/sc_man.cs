@@ -211,8 +211,7 @@ public class sc_man : MonoBehaviour
 
         if (!view.isMine || !player)
         {
-            Vector3 temp = Quaternion.LookRotation(tMesh.transform.position - camera_transform.position).eulerAngles;
-            tMesh.transform.eulerAngles = temp;
+            tMesh.transform.eulerAngles = Quaternion.LookRotation(tMesh.transform.position - camera_transform.position).eulerAngles;
         }
 
         if (script_game.vehicle.Count > 0 && vehicle_num < script_game.vehicle.Count)
@@ -979,7 +978,7 @@ public class sc_man : MonoBehaviour
 
         // проверка высоты по лучу
         RaycastHit hit;
-        if (Physics.Raycast(bip.position + new Vector3(0, 0.5f, 0), new Vector3(0, -1, 0), out hit, 2.0f))
+        if (Physics.Raycast(bip.position + new Vector3(0, 0.5f, 0), Vector3.down, out hit, 2.0f))
         {
             transform.position = new Vector3(transform.position.x, hit.point.y - 0.3f, transform.position.z);
         }

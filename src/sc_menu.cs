@@ -22,8 +22,6 @@ public class sc_menu : MonoBehaviour {
 		// Saves quality 2 on first launch so GetInt and the highlight below always find a value.
 		if (!PlayerPrefs.HasKey("quality"))PlayerPrefs.SetInt("quality", 2); // wenn der grafik level noch nicht gespeichert ist wird er mit 2 gespeichert ;grafik stellung
 		QualitySettings.currentLevel = (QualityLevel)PlayerPrefs.GetInt("quality"); // grafikstellung auf gespeicherte stellung anpassen
-		
-		return; 
 	}
 
 	void Update () {

@@ -101,8 +101,7 @@ public class sc_player : MonoBehaviour {
 			}
 			if(script_man.doing == sc_man.EnumDoing.sit_vehicle) {
 				sc_vehicle script_vehicle = script_man.vehicle.GetComponent<sc_vehicle>();
-				PhotonView photon;
-				photon = script_man.vehicle.GetComponent<PhotonView>();
+				PhotonView photon = script_man.vehicle.GetComponent<PhotonView>();
 				// Only seat 0 sends driving input; other seats may still use the turret below.
 				if(script_man.place_num == 0) {
 					if (mobile) {
@@ -343,7 +342,6 @@ public class sc_player : MonoBehaviour {
 				Quaternion target = Quaternion.LookRotation(enemy.GetComponent<sc_man>().bip_target.position - camera_children.position);
 				camera_transform.eulerAngles = new Vector3(camera_transform.eulerAngles.x, Quaternion.Slerp(camera_transform.rotation, target, 1 * Time.deltaTime).eulerAngles.y, camera_transform.eulerAngles.z);
 				script_camera.rotate_y = Quaternion.Slerp(Quaternion.Euler(script_camera.rotate_y,0,0), target, 0.05f).eulerAngles.x;
-				Vector3 rotate = Functions.Angle180Abs(target.eulerAngles - camera_children.eulerAngles);
 			}
 		}
 	}

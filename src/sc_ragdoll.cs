@@ -36,7 +36,7 @@ public class sc_ragdoll : MonoBehaviour {
 		// Re-checks in 3 s while anything outside this character's own hierarchy lies within 2
 		// units straight above the pelvis, or while the root body moves faster than 5. This can
 		// repeat with no limit.
-		if ((Physics.Raycast(BipPelvis.position, new Vector3(0, 1, 0) , out hit, 2) && hit.transform.root!=this.transform) || GetComponent<Rigidbody>().velocity.magnitude>5){ //wenn ein hindernis ueber ihn ist wird im 3 sec nochmal geprueft oder ererd gerade geworfen
+		if ((Physics.Raycast(BipPelvis.position, Vector3.up, out hit, 2) && hit.transform.root!=this.transform) || GetComponent<Rigidbody>().velocity.magnitude>5){ //wenn ein hindernis ueber ihn ist wird im 3 sec nochmal geprueft oder ererd gerade geworfen
 			Invoke("ActivateFalse",3);
 			return;
 		}
@@ -68,7 +68,7 @@ public class sc_ragdoll : MonoBehaviour {
 		Rigidbody rigi = GetComponent<Rigidbody>();
 		if (rigi.isKinematic)rigi.isKinematic=false;
 		
-		if (_enabled)transform.transform.GetComponent<sc_man>().StandUp();
+		if (_enabled)GetComponent<sc_man>().StandUp();
 		
 	}
 	
@@ -223,7 +223,7 @@ public class sc_ragdoll : MonoBehaviour {
 		// SoftJointLimit is a struct, so each limit is copied out, changed and assigned back;
 		// changing only the copy would leave the joint as it was.
 		SoftJointLimit limit_joint;
-		limit_joint = new SoftJointLimit();limit_joint=joint.lowTwistLimit;
+		limit_joint = joint.lowTwistLimit;
 		// Limits are in degrees. Spine twist runs from -20 to 20, a 40° range, and swing1 is 10°.
 		limit_joint.limit= -20;joint.lowTwistLimit = limit_joint;
 		limit_joint = joint.highTwistLimit;
