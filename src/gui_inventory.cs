@@ -35,10 +35,8 @@ public class gui_inventory : MonoBehaviour {
 	}
 
 	void OnGUI() {
-		Vector2 position = new Vector2(Screen.width * transform.localPosition.x, Screen.height * transform.localPosition.y);
-		Vector2 size = new Vector2(Screen.width * transform.localScale.x, Screen.height * transform.localScale.y);
 		Vector2 slot = new Vector2(Screen.width * slot_size.x, Screen.height * slot_size.y);
-		scrollPosition = GUI.BeginScrollView(new Rect(position.x, position.y, size.x, size.y), scrollPosition, new Rect(0, 0, slot.x, slot.y * name.Count));
+		scrollPosition = GUI.BeginScrollView(Functions.ScreenRect(transform), scrollPosition, new Rect(0, 0, slot.x, slot.y * name.Count));
 		for(int i = 0; i < name.Count; i++) {
 			Rect row = new Rect(0, slot.y * i, slot.x, slot.y);
 			if(GUI.Button(row, string.Empty)) {
